@@ -101,8 +101,6 @@ namespace UnityEngine
 			states[name].playing = true;
 		}
 
-		public bool IsPlaying(string name) => states[name].playing;
-
 		private void Update()
 		{
 			foreach(var s in states.Values.Where(s => s.playing))
