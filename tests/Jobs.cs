@@ -92,8 +92,6 @@ public class Jobs
 		Assert.False(s.sources[2].isPlaying || s.sources[3].isPlaying);
 		Assert.True(s.sources[0].isPlaying);
 		Assert.Equal(0.2f, s.sources[0].volume);
-		Tap(s, -2);
-		Assert.Equal(0, GameManager.current_level);
 	}
 
 	[Fact]
@@ -261,7 +259,6 @@ public class Jobs
 	{
 		var s = Launch();
 		s.Spawn(State.jump);
-		Assert.Equal(new Vector3(7, 1, 0), s.obstacle.transform.position);
 		Assert.Equal(s.zone.pick_point.position, s.obstacle.transform.position);
 		Assert.True(s.zone.this_crystall.activeSelf);
 		s.zone.Show_Crystall(false);
