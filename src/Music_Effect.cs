@@ -3,7 +3,7 @@ using UnityEngine;
 public class Music_Effect : MonoBehaviour 
 {
 	public Transform[] lines;
-	public int detail = 500;
+	public int detail = 512;
 	public float amplitude = 0.001f;
 	public static float packagedData;
 	public static float coeff;

@@ -10,7 +10,7 @@ public class Tutorial : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tutorial mode ends only when all five stored counters equal exactly 2.
+	/// Tutorial mode ends only when all five stored counters have reached 2.
 	/// </summary>
 	private void Tuts_Check()
 	{
@@ -26,7 +26,7 @@ public class Tutorial : MonoBehaviour
 		int count = 0;
 		for(int i = 0; i < arr.Length; i++)
 		{
-			if(arr[i] == 2) count++;
+			if(arr[i] >= 2) count++;
 		}
 
 		is_tutorial = true;

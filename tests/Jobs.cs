@@ -204,14 +204,14 @@ public class Jobs
 	}
 
 	[Fact]
-	public void Tutorial_stops_at_3_a_kind_ends_when_all_are_2_and_keeps_to_level_0()
+	public void Tutorial_stops_at_3_a_kind_ends_when_all_reach_2_and_keeps_to_level_0()
 	{
 		var s = Launch(Prefs("tutor_big=1", "tutor_small=2", "tutor_left=2", "tutor_right=2", "tutor_jump=2"));
 		Assert.True(s.tutorial.is_tutorial);
 		s.Spawn(State.big);
 		Assert.False(s.tutorial.is_tutorial);
 		s.Spawn(State.big);
-		Assert.True(s.tutorial.is_tutorial);
+		Assert.False(s.tutorial.is_tutorial);
 		s.Spawn(State.big);
 		Assert.Equal(3, PlayerPrefs.GetInt("tutor_big"));
 		Assert.Equal(2, Hints());

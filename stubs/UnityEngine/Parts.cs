@@ -52,6 +52,12 @@ namespace UnityEngine
 		/// <summary>The newest samples of the mix: each playing source's clip at its position, times its volume.</summary>
 		public static void GetOutputData(float[] samples, int channel)
 		{
+			// As in the engine, a length that is not a power of two is an error and leaves the data as it is.
+			if((samples.Length & (samples.Length - 1)) != 0)
+			{
+				System.Console.Error.WriteLine("GetOutputData: the length must be a power of two");
+				return;
+			}
 			System.Array.Clear(samples);
 			foreach(var s in Engine.objects.SelectMany(g => g.parts).OfType<AudioSource>().Where(s => s.isPlaying))
 			{
