@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The engine's state is static, so all tests sit in one class and run one after another.
-public class Jobs
+public class Game_Tests
 {
 	private static Scene Launch(string prefs = null)
 	{
